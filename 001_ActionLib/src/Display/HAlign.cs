@@ -1,0 +1,12 @@
+namespace ActionLib.Display
+{
+    /// <summary>
+    /// Horizontal placement relative to a reference box.
+    /// </summary>
+    public enum HAlign
+    {
+        LEFT,
+        CENTER,
+        RIGHT
+    }
+}

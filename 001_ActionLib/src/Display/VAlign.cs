@@ -1,0 +1,12 @@
+namespace ActionLib.Display
+{
+    /// <summary>
+    /// Vertical placement relative to a reference box.
+    /// </summary>
+    public enum VAlign
+    {
+        TOP,
+        MIDDLE,
+        BOTTOM
+    }
+}

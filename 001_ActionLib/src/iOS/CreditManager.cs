@@ -1,0 +1,6 @@
+namespace ActionLib.iOS
+{
+	public class CreditManager
+	{
+	}
+}

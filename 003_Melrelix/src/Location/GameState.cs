@@ -1,0 +1,15 @@
+namespace Melrelix.Location
+{
+	/// <summary>
+	/// Values follow declaration order, so ACTIVE = 0 is the default.
+	/// </summary>
+	public enum GameState
+	{
+		ACTIVE,
+		INACTIVE,
+		LOSE,
+		GOAL,
+		PAUSED,
+		DISPOSING
+	}
+}

@@ -1,0 +1,21 @@
+using Melrelix;
+using Melrelix.Platforms;
+using ActionLib.ActionsJar;
+using ActionLib.Platforms;
+using ActionLib.Platforms.Android;
+
+using Melrelix.Actions.LevelEditor;
+
+namespace Melrelix.Platforms.Windows
+{
+    /// <summary>
+    /// Desktop builds always report the top level.
+    /// </summary>
+    class WindowsPerformanceLevel : PerformanceLevel
+    {
+        public WindowsPerformanceLevel(AppPlatform platform) : base(platform)
+        {
+            level = HIGH;
+        }
+    }
+}
