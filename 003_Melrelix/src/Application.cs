@@ -3,7 +3,6 @@ using ActionLib.Common.Logging;
 using ActionLib.Common.Logging.Adapters;
 using ActionLib.Common.Utils;
 using ActionLib.Display;
-using ActionLib.Display.Stages;
 using ActionLib.Display.Utils;
 using ActionLib.Engine.Media;
 using ActionLib.Engine.Particles;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ActionLib.Engine.Aether_Game_Engine.DebugTools.Debuggers.Console;
 using ActionLib.Platforms;
 using ActionLib.UserInterface;
 using ActionLib.UserInterface.Controls;

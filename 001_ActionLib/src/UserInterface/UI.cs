@@ -2,7 +2,6 @@ using ActionLib.UserInterface.Controls;
 using System;
 using System.Linq;
 using System.Collections.ObjectModel;
-using ActionLib.Common.Tasks;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using ActionLib.Common.Errors;

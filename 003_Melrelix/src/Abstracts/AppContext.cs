@@ -1,6 +1,4 @@
-using ActionLib.Display.Stages;
 using ActionLib.Engine;
-using Melrelix.Abstracts.Engine;
 using Melrelix.Data;
 using Melrelix.Data.Localization;
 using Microsoft.Xna.Framework;

@@ -1,6 +1,5 @@
 using ActionLib.Common.Logging;
 using ActionLib.Display;
-using ActionLib.Display.Stages;
 using ActionLib.Engine;
 using ActionLib.Engine.Core;
 using ActionLib.Engine.Resources;

@@ -1,6 +1,4 @@
 using ActionLib.Common.Logging;
-using ActionLib.Common.Services;
-using Melrelix.Services.Analytics;
 using Newtonsoft.Json;
 
 namespace Melrelix.Analytics

@@ -1,17 +1,9 @@
 using System;
-using ActionLib.Audio.Music;
-using ActionLib.Common.Support;
 using ActionLib.Display;
-using ActionLib.Engine.Change;
-using ActionLib.View.Screens;
 using Melrelix.Abstracts;
-using Melrelix.Audio.Sounds;
 using Melrelix.Bundles;
-using Melrelix.Coloring;
 using Melrelix.Data;
 
-using Melrelix.Text;
-using Melrelix.View.Screens;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace Melrelix.Debug

@@ -13,7 +13,6 @@ using Melrelix.Physics.Collision;
 using FarseerPhysics.Factories;
 using FarseerPhysics.Dynamics.Joints;
 using ActionLib.Common.Interfaces;
-using ActionLib.Utils;
 using FarseerPhysics.Collision;
 
 using Melrelix.Physics.Joints;

@@ -5,7 +5,6 @@ using ActionLib.Platforms;
 
 using Melrelix.Abstracts;
 using Melrelix.Utils;
-using ActionLib.Utils;
 
 namespace Melrelix.Services
 {

@@ -5,16 +5,12 @@ using Melrelix.Abstracts;
 using Microsoft.Xna.Framework;
 using ActionLib.Platforms;
 using ActionLib.Projects.Debug;
-using ActionLib.Projects.Debug.Screens;
 using ActionLib.Common.Interfaces;
 using Melrelix.Data;
-using Melrelix.Levels;
-using ActionLib.Utils;
 using ActionLib.UserInterface;
 using Melrelix;
 using ActionLib.Display;
 using Melrelix.UserInterface.Screens;
-using Melrelix.UserInterface.Screens.Game;
 
 namespace Melrelix.Services
 {

@@ -3,7 +3,6 @@ using System;
 using Melrelix;
 using Microsoft.Xna.Framework;
 using ActionLib.Projects.Debug;
-using ActionLib.Projects.Debug.Screens;
 using ActionLib.Common.Logging;
 using ActionLib.UserInterface;
 using ActionLib.Projects.Debug.Reporting;

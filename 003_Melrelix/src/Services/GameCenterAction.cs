@@ -1,6 +1,5 @@
 using System;
 
-using ActionLib.Utils;
 
 using Melrelix.UserInterface.Buttons;
 

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using ActionLib.Engine.Utils;
-using ActionLib.Engine.Visual;
 using ActionLib.Common.Logging;
 using ActionLib.Common;
 using System.Xml.Linq;

@@ -1,15 +1,11 @@
 using ActionLib.Engine.Data;
 using ActionLib.Engine.Core;
-using ActionLib.Engine.Components;
 using ActionLib.Display;
 using Microsoft.Xna.Framework;
 using ActionLib.Motion;
 using Melrelix.Location.Elements;
 using Melrelix.Location.Elements.Char;
 using Melrelix.Location.Abstracts;
-using Melrelix.Location.Elements.LevelParts;
-using Melrelix.Location.Elements.LevelParts.Objects;
-using ActionLib.Input;
 using Melrelix.Data;
 using ActionLib.Engine.Renderers;
 

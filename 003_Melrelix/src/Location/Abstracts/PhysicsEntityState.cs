@@ -1,6 +1,5 @@
 using ActionLib.Engine.Renderers;
 using ActionLib.Engine.Core;
-using ActionLib.Engine.Components;
 using Melrelix.Location.Elements;
 
 namespace Melrelix.Location.Abstracts {

@@ -3,7 +3,6 @@ using ActionLib.Display;
 using ActionLib.Engine.Core;
 using Melrelix.Data;
 using Melrelix.Location.Abstracts;
-using Melrelix.Location.Handlers;
 using Melrelix.Location.Input;
 
 namespace Melrelix.Location.Actions

@@ -1,7 +1,6 @@
 using ActionLib.Common.Utils;
 using ActionLib.Display;
 using Melrelix.Bundles;
-using ActionLib.Engine.Components;
 using ActionLib.Engine.Resources;
 using Melrelix.Location.Abstracts;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using ActionLib.Display.Utils;
 using ActionLib.Engine.Renderers;
 using Melrelix.Bundles;
-using Melrelix.Location.Blocks;
 using Melrelix.Location.Elements;
 using Melrelix.Location.Shadow;
 

@@ -1,13 +1,9 @@
 using System;
 using ActionLib.Common.Utils;
 using ActionLib.Display;
-using ActionLib.Display.Dynamic;
-using ActionLib.Engine.Abstracts;
-using ActionLib.Engine.Common.Mathematics;
 using ActionLib.Engine.Core;
 using ActionLib.Engine.Data;
 using ActionLib.Engine.Renderers;
-using ActionLib.Engine.Services;
 using Melrelix.Abstracts;
 using Melrelix.Location.Abstracts;
 

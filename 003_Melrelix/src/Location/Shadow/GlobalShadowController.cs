@@ -1,7 +1,6 @@
 namespace Melrelix.Location.Shadow {
 	using Melrelix.Location.Abstracts;
 	using ActionLib.Display;
-	using Melrelix.Details;
 	using Microsoft.Xna.Framework;
 	using Melrelix.Display;
 	using System;

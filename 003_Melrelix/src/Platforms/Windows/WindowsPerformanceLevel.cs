@@ -1,10 +1,8 @@
 using Melrelix;
 using Melrelix.Platforms;
-using ActionLib.ActionsJar;
 using ActionLib.Platforms;
 using ActionLib.Platforms.Android;
 
-using Melrelix.Actions.LevelEditor;
 
 namespace Melrelix.Platforms.Windows
 {

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using ActionLib.Collections;
 using ActionLib.Display;
 using ActionLib.Display.Utils;
 using ActionLib.Engine;
-using ActionLib.Enum;
 using Melrelix.Abstracts;
 using Melrelix.Bundles;
 using Melrelix.Display;

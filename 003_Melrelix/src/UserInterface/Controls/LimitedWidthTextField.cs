@@ -1,4 +1,3 @@
-using ActionLib.Collections;
 using ActionLib.Display;
 using ActionLib.UserInterface.Controls;
 using Microsoft.Xna.Framework;

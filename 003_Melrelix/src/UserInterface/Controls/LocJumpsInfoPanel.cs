@@ -1,4 +1,3 @@
-using ActionLib.Collections;
 using ActionLib.Display;
 using ActionLib.Engine;
 using ActionLib.Motion.Properties;

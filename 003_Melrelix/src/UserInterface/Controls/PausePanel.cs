@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ActionLib.Common.MathEx;
 using ActionLib.Display;
 using ActionLib.Motion;
 using ActionLib.Motion.Properties;
@@ -10,7 +9,6 @@ using Melrelix.Bundles;
 using Melrelix.Data;
 using Melrelix.Location;
 using Melrelix.Location.Actions;
-using Melrelix.Location.Commands;
 using Melrelix.UserInterface.Buttons;
 using Microsoft.Xna.Framework;
 using ActionLib.Motion.Easing;

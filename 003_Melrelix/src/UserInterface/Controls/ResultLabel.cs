@@ -1,13 +1,11 @@
 using ActionLib.Common.Utils;
 using ActionLib.Display;
-using ActionLib.Display.Fonts;
 using ActionLib.Engine.Resources;
 using ActionLib.Motion;
 using ActionLib.Motion.Easing;
 using Melrelix.Abstracts;
 using Melrelix.Bundles;
 using Melrelix.Display;
-using Melrelix.UserInterface.Controls.Shapes;
 using Microsoft.Xna.Framework;
 
 namespace Melrelix.UserInterface.Controls

@@ -1,5 +1,4 @@
 using ActionLib.Common.Utils;
-using ActionLib.Debug;
 using ActionLib.Display;
 using Melrelix.Bundles;
 using Microsoft.Xna.Framework;

@@ -2,7 +2,6 @@ namespace Melrelix.UserInterface.LevelsPack {
 	using System;
 
 	using ActionLib.Display;
-	using ActionLib.Display.Geometry;
 	using ActionLib.Motion;
 	using ActionLib.Motion.Properties;
 	using ActionLib.UserInterface.Controls;

@@ -1,9 +1,7 @@
 namespace Melrelix.UserInterface.LevelsPack {
 	using ActionLib.Common.Utils;
-	using ActionLib.Data.Json.Values;
 	using ActionLib.Display;
 	using ActionLib.Motion;
-	using ActionLib.Resources.Data.Json.Decoders;
 
 	using Melrelix.Bundles;
 	using Melrelix.Data;

@@ -5,7 +5,6 @@ using ActionLib.Engine.Data;
 using ActionLib.Engine.Particles;
 using ActionLib.Motion;
 using Melrelix.Abstracts;
-using Melrelix.Architecture;
 using Melrelix.Bundles;
 using Melrelix.Data;
 using Melrelix.Display;

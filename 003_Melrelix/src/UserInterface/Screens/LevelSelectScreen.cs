@@ -2,10 +2,7 @@
 
 using System;
 using System.Collections.Generic;
-using ActionLib.Cameras;
 using ActionLib.Display;
-using ActionLib.Engine.Colliders.Lights;
-using ActionLib.Engine.Content.Animations;
 using ActionLib.Engine.Core;
 using ActionLib.Engine.Data;
 using ActionLib.Engine.Particles;

@@ -3,7 +3,6 @@ using Melrelix.Bundles;
 using Melrelix.Location.Elements;
 using Melrelix.UserInterface.Controls;
 using Melrelix.Utils;
-using ActionLib.Core.Panels;
 using ActionLib.Display;
 using ActionLib.Display.Utils;
 using ActionLib.Engine.Particles;

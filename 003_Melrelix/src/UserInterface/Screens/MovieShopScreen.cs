@@ -6,7 +6,6 @@ using Melrelix.Display.Effects;
 using Melrelix.UserInterface.Buttons;
 using Melrelix.UserInterface.Controls;
 using ActionLib.Display;
-using ActionLib.Display.Filters;
 using ActionLib.Display.Utils;
 using ActionLib.Platforms;
 using ActionLib.Services.Connectivity.Android;
@@ -15,7 +14,6 @@ using Melrelix.Services;
 using Melrelix.Location.Elements;
 using Melrelix.Location.Shadow;
 using ActionLib.Engine.Data;
-using ActionLib.Engine.Components;
 
 namespace Melrelix.UserInterface.Screens
 {

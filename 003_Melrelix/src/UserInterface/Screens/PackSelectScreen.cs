@@ -10,7 +10,6 @@ using ActionLib.UserInterface;
 using Melrelix.Abstracts;
 using Melrelix.Bundles;
 using Melrelix.Data;
-using Melrelix.Graphics;
 using Melrelix.Location.Actions;
 using Melrelix.Location.Elements;
 using Melrelix.Location.Shadow;

@@ -1,4 +1,3 @@
-using ActionLib.Engine.Common;
 using ActionLib.Engine.Resources;
 using FarseerPhysics.Dynamics;
 using Melrelix.Location.Abstracts;

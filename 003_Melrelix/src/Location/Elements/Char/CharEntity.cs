@@ -1,8 +1,6 @@
 using System;
-using ActionLib.Common.States.FSM;
 using ActionLib.Common.Utils;
 using ActionLib.Engine.Core;
-using ActionLib.Engine.Input;
 using ActionLib.Engine.Renderers;
 using Melrelix.Location.Data;
 using Melrelix.Location.Input;
@@ -11,7 +9,6 @@ using ActionLib.Display;
 using Melrelix.Location.Abstracts;
 using Melrelix.Physics.Collision;
 using Melrelix.Location.Elements.Char.States;
-using Melrelix.Location.Elements.Char.Features;
 using Melrelix.Location.Elements.Char.Components;
 using Melrelix.Location.Controllers;
 

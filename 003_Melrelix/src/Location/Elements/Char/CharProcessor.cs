@@ -1,12 +1,7 @@
-using ActionLib.Engine.DataBlock;
-using ActionLib.Engine.Helpers;
 using Melrelix.Abstracts;
 using Melrelix.Bundles;
 using Melrelix.Location.Controllers;
-using Melrelix.Location.Controllers.EventController;
-using Melrelix.Location.Controls;
 using Melrelix.Location.Elements.Char.Components;
-using Melrelix.Location.Elements.Map;
 using Melrelix.Physics;
 using Microsoft.Xna.Framework;
 

@@ -3,7 +3,6 @@ using ActionLib.Display;
 using ActionLib.Display.Utils;
 using ActionLib.Engine.Core;
 using Melrelix.Location.Abstracts;
-using Melrelix.Location.Components.Sensor;
 using Melrelix.Location.Data;
 using Melrelix.Location.Elements.Char.Components;
 using Melrelix.Location.Elements.Char.Renderers;
@@ -11,8 +10,6 @@ using Melrelix.Location.Elements.Char.States;
 using Melrelix.Location.Elements.DecorElemets.Butterfly;
 using Melrelix.Physics;
 using Melrelix.Physics.Collision;
-using Melrelix.Physics.Data;
-using Melrelix.Physics.Shapes;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input.Touch;
 

@@ -1,6 +1,4 @@
-using ActionLib.Content.XmlNodes;
 using Melrelix.Abstracts;
-using Melrelix.Const;
 using Melrelix.Location.Abstracts;
 using Melrelix.Location.Data;
 using System;
@@ -8,18 +6,13 @@ using ActionLib.Engine.Resources;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Storage;
 using ActionLib.Display;
-using ActionLib.Display.Factory;
-using ActionLib.Content;
 using ActionLib.Engine;
 using ActionLib.Engine.Data;
 using ActionLib.Engine.Core;
 using ActionLib.Engine.Renderers;
-using ActionLib.Engine.Builders;
 using Melrelix.Physics;
 
 namespace Melrelix.Location.Elements.Combined

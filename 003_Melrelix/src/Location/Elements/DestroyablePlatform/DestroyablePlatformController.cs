@@ -3,7 +3,6 @@ using ActionLib.Common.Utils;
 using ActionLib.Display.Utils;
 using ActionLib.Engine.Core;
 using ActionLib.Engine.Renderers;
-using ActionLib.Engine.Utils;
 using Melrelix.Bundles;
 using Melrelix.Location.Abstracts;
 using Melrelix.Location.Data;

@@ -7,7 +7,6 @@ using ActionLib.Engine.Renderers;
 using Melrelix.Location.Components;
 using Melrelix.Location.Controllers;
 using Melrelix.Location.Data;
-using Melrelix.Location.Loader;
 using Melrelix.Physics;
 
 namespace Melrelix.Location.Elements.Flash

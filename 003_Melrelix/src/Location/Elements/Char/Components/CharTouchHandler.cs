@@ -2,7 +2,6 @@ using System;
 using ActionLib.Common.Utils;
 using ActionLib.Display;
 using Melrelix.Location.Abstracts;
-using Melrelix.Location.Components.Input.Touches;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input.Touch;
 

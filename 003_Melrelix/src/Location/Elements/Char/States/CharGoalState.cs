@@ -3,7 +3,6 @@ using Melrelix.Utils;
 using Melrelix.Location.Abstracts;
 using Melrelix.Location.Data;
 using Melrelix.Location.Elements.Char.Actions;
-using LocationData;
 using Melrelix.Location.Elements.Char.States;
 using Melrelix.Location.Data;
 

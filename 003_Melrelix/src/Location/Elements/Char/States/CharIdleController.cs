@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ActionLib.Common.Utils;
-using ActionLib.Engine.Components;
 using ActionLib.Engine.Core;
 using ActionLib.Engine.Resources;
 using Melrelix.Location.Data;

@@ -1,7 +1,5 @@
-using ActionLib.Actions.Events;
 using ActionLib.Display;
 using ActionLib.Engine.Core;
-using ActionLib.Engine.Events;
 using ActionLib.Engine.Resources;
 using ActionLib.Motion;
 using Melrelix.Bundles;

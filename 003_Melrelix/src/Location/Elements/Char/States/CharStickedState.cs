@@ -1,6 +1,4 @@
-using ActionLib.Actions.Events;
 using ActionLib.Engine.Core;
-using ActionLib.Engine.Events;
 using ActionLib.Motion;
 using FarseerPhysics.Dynamics;
 using FarseerPhysics.Dynamics.Joints;

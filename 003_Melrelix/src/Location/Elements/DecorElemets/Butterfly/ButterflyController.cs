@@ -3,18 +3,14 @@ using Melrelix.Bundles;
 using ActionLib.Display.Utils;
 using ActionLib.Display;
 using Melrelix.Location.Abstracts;
-using Melrelix.Location.Abstracts.Particles;
-using Melrelix.Location.Elements.DecorElemets.ParticleEffects.Lamp;
 using Melrelix.Location.Elements.Char.States;
 using Melrelix.Location.Elements.Char;
 using Microsoft.Xna.Framework;
 using ActionLib.Engine.Data;
 using ActionLib.Engine.Renderers;
-using ActionLib.Display.MovieClips;
 using System;
 using ActionLib.Engine.Resources;
 using ActionLib.Engine.Core;
-using ActionLib.Engine.Controllers;
 using Melrelix.Location.Data;
 
 namespace Melrelix.Location.Elements.DecorElemets.Butterfly

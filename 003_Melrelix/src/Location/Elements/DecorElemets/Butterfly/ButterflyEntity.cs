@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
-using ActionLib.Engine.Components;
 using Melrelix.Bundles;
 using ActionLib.Engine.Renderers;
 using ActionLib.Display.Utils;

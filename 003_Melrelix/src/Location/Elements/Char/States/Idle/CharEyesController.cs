@@ -1,7 +1,6 @@
 using ActionLib.Display;
 using ActionLib.Engine.Core;
 using ActionLib.Engine.Renderers;
-using ActionLib.Graphics;
 using ActionLib.Motion;
 using ActionLib.Motion.Properties;
 using Melrelix.Bundles;

@@ -1,4 +1,3 @@
-using ActionLib.Engine.Utils;
 using ActionLib.Engine.Resources;
 using Melrelix.Location.Data;
 
