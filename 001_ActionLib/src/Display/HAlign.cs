@@ -7,6 +7,7 @@ namespace ActionLib.Display
     {
         LEFT,
         CENTER,
-        RIGHT
+        RIGHT,
+        center = CENTER
     }
 }

@@ -11,5 +11,6 @@ namespace ActionLib.Display
         NONE = 0,
         HORIZONTAL = 1,
         VERTICAL = 2,
+        None = NONE,
     }
 }

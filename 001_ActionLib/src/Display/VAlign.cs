@@ -7,6 +7,8 @@ namespace ActionLib.Display
     {
         TOP,
         MIDDLE,
-        BOTTOM
+        BOTTOM,
+        CENTER = MIDDLE,
+        MID = MIDDLE
     }
 }

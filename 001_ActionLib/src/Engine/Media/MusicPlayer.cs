@@ -128,7 +128,7 @@ namespace ActionLib.Engine.Media
 			this._currentMusicList = resources;
 			isPlaying = true;
 			
-			var playlist = new SongCollection();
+			var playlist = SongCollection.Empty.Clone();
 			foreach (var resource in resources) {
 				playlist.Add(resource.song);
 			}

@@ -6,7 +6,7 @@ using ActionLib.Display;
 
 namespace ActionLib.Services.AppPurchases
 {
-	public class AppPurchasesApi
+	public class AppPurchasesApi : IAppPurchasesApi
 	{
 		public static AppPurchasesApi instance { get; private set; }
 		protected static readonly Logger logger = Logger.create<AppPurchasesApi>();
@@ -28,6 +28,27 @@ namespace ActionLib.Services.AppPurchases
 			instance = new Android.AppPurchasesApiAndroid ();
 
 			instance.requestProductData ();
+		}
+
+		List<ProductInfo> IAppPurchasesApi.availableProducts { get { return availableProducts; } }
+		List<ProductInfo> IAppPurchasesApi.purchasedProducts { get { return purchasedProducts; } }
+
+		void IAppPurchasesApi.initialize (IPurchaseHandler handler, string pKey)
+		{
+			purchaseHandler = handler;
+			localProductsIds = purchaseHandler.getProductIds ();
+			key = pKey;
+
+			requestProductData ();
+		}
+
+		/// <summary>
+		/// Would join the hidden parts of the store licence key in the given order. The key stays
+		/// hidden: the result is an empty key.
+		/// </summary>
+		public static string unify (string[] parts, int[] order)
+		{
+			return string.Empty;
 		}
 
 		public bool canMakePayments ()

@@ -1,0 +1,11 @@
+using System;
+
+namespace ActionLib.Common.Errors
+{
+    public class AlreadyInitializedError : Exception
+    {
+        public AlreadyInitializedError(string message) : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace ActionLib.Motion.Easing
+{
+    public class Linear
+    {
+        /// <summary>
+        /// Constant speed: k maps onto itself.
+        /// </summary>
+        public static EasyFunction easeNone = (k) =>
+        {
+            return k;
+        };
+    }
+}
