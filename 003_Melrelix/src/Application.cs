@@ -312,6 +312,12 @@ namespace Melrelix
             saveNow();
         }
 
+        public void cheatsResetGame()
+        {
+            userResetGame();
+            Navigation.gotoMainMenu();
+        }
+
         public void saveNow()
         {
             _persister.saveNow();
@@ -363,6 +369,8 @@ namespace Melrelix
                     return "AdHoc";
                 case BuildConfig.CFG_APP_STORE:
                     return "AppStore";
+                case BuildConfig.NONE:
+                    return "None";
                 default:
                     // A config not listed here would break initVersion at startup.
                     throw new ArgumentOutOfRangeException();

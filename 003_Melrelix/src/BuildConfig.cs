@@ -10,6 +10,7 @@ namespace Melrelix
 		CFG_RELEASE,
 		CFG_PROFILING,
 		CFG_AD_HOC,
-		CFG_APP_STORE
+		CFG_APP_STORE,
+		NONE
 	}
 }

@@ -17,6 +17,7 @@ using Melrelix.UserInterface.Debug;
 using Melrelix.UserInterface.Screens;
 using Melrelix.UserInterface.Screens.Transitions;
 using Microsoft.Xna.Framework;
+using AppContext = Melrelix.Abstracts.AppContext;
 
 namespace Melrelix {
 	/// <summary>
@@ -148,7 +149,7 @@ namespace Melrelix {
 			PackageManager packageManager = Microsoft.Xna.Framework.Game.Activity.PackageManager;
 			try{
 				packageManager.GetPackageInfo("com.facebook.katana", 0);
-				var intent = new Intent (Intent.ActionView, Android.Net.Uri.Parse (NATIVE_APP_FACEBOOK_MELRELIX_PAGE));
+				var intent = new Intent (Intent.ActionView, global::Android.Net.Uri.Parse (NATIVE_APP_FACEBOOK_MELRELIX_PAGE));
 				// NewTask is needed because the activity is started from the application context,
 				// not from an Activity.
 				intent.AddFlags(ActivityFlags.NewTask);

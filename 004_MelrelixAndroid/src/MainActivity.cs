@@ -25,7 +25,7 @@ namespace Melrelix.Android
 		protected override void OnCreate (Bundle savedInstanceState)
 		{
 			// Must be set before base.OnCreate and createInstance, which read the build target.
-			buildConfig = BuildConfig.googlePlay;
+			buildConfig = BuildConfig.CFG_APP_STORE;
 
 			base.OnCreate (savedInstanceState);
 

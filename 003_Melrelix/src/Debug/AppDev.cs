@@ -5,6 +5,7 @@ using Melrelix.Bundles;
 using Melrelix.Data;
 
 using Microsoft.Xna.Framework.Graphics;
+using AppContext = Melrelix.Abstracts.AppContext;
 
 namespace Melrelix.Debug
 {

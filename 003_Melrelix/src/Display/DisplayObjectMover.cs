@@ -4,6 +4,7 @@ using ActionLib.Display;
 using ActionLib.Motion;
 using Microsoft.Xna.Framework;
 using ActionLib.Common.Utils;
+using Easing = ActionLib.Motion.Easing;
 
 namespace Melrelix.Display
 {

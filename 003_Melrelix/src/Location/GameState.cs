@@ -10,6 +10,8 @@ namespace Melrelix.Location
 		LOSE,
 		GOAL,
 		PAUSED,
-		DISPOSING
+		DISPOSING,
+		PLAY = ACTIVE,
+		GAME = ACTIVE
 	}
 }

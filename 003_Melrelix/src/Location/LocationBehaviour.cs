@@ -7,6 +7,7 @@ namespace Melrelix.Location
 	{
 		GAME_PLAY,
 		TUTORIAL_WRITE,
-		TUTORIAL_READ
+		TUTORIAL_READ,
+		INTERACTIVE = GAME_PLAY
 	}
 }

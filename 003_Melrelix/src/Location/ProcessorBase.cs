@@ -1,5 +1,6 @@
 namespace Melrelix.Location {
 	using Melrelix.Abstracts;
+	using AppContext = Melrelix.Abstracts.AppContext;
 	using System.Collections.Generic;
 	using System.Linq;
 	using Microsoft.Xna.Framework;

@@ -1,9 +1,10 @@
 namespace Melrelix.Physics
 {
 	/// <summary>
-	/// Value type; the default has null tag, surfaceType and userData.
+	/// Reference type, so callers may read it with "as"; a new instance has null tag, surfaceType
+	/// and userData.
 	/// </summary>
-	public struct FixtureData
+	public class FixtureData
 	{
 		public string tag;
 		public string surfaceType;

@@ -8,6 +8,7 @@ using ActionLib.Platforms.Android;
 
 using Melrelix.Abstracts;
 using Melrelix.Services;
+using AppContext = Melrelix.Abstracts.AppContext;
 
 namespace Melrelix.Platforms
 {

@@ -13,6 +13,7 @@ using Melrelix.Data;
 
 using Xamarin.GoogleAnalytics;
 using Xamarin.GoogleAnalytics.Tracking;
+using AppContext = Melrelix.Abstracts.AppContext;
 
 namespace Melrelix.Services
 {

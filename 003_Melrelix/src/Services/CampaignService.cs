@@ -5,6 +5,7 @@ using ActionLib.Platforms;
 
 using Melrelix.Abstracts;
 using Melrelix.Utils;
+using AppContext = Melrelix.Abstracts.AppContext;
 
 namespace Melrelix.Services
 {

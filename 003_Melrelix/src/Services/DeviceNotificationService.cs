@@ -9,6 +9,7 @@ using ActionLib.Services.LocalNotifications;
 
 using Melrelix.Abstracts;
 using Melrelix.Data;
+using AppContext = Melrelix.Abstracts.AppContext;
 
 namespace Melrelix.Services
 {

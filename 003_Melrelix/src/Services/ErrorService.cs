@@ -9,6 +9,7 @@ using ActionLib.Projects.Debug.Reporting;
 using ActionLib.Display;
 using ActionLib.Common.Utils;
 using Melrelix.Abstracts;
+using AppContext = Melrelix.Abstracts.AppContext;
 
 namespace Melrelix.Services
 {

@@ -8,6 +8,7 @@ using ActionLib.Display;
 using ActionLib.Services.GameCenter;
 
 using Melrelix.Abstracts;
+using AppContext = Melrelix.Abstracts.AppContext;
 
 namespace Melrelix.Services
 {

@@ -8,6 +8,7 @@ using Melrelix.UserInterface.Screens;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using AppContext = Melrelix.Abstracts.AppContext;
 
 namespace Melrelix.Services
 {

@@ -28,7 +28,7 @@ namespace Melrelix.Location.Abstracts {
         /// Any type other than RED returns charRed, so it expects exactly two character types.
         /// </summary>
         public CharEntity getOtherChar(CharEntity current) {
-            return current.type == CharEntity.Types.RED ? loc.charPurple : loc.charRed;
+            return current.type == CharType.RED ? loc.charPurple : loc.charRed;
         }
 
         public static Vector2 V(float x,float y) {

@@ -75,7 +75,7 @@ namespace Melrelix.Location.Components
 
         private void updateEmitterPosition()
         {
-            float angle = rotation == null ? 0 : rotation.angle;
+            float angle = rotation == null ? 0 : (float)rotation.angle;
             // The offset is rotated by the angle. For example, an offset of (10,0) at an angle of
             // π/2 becomes roughly (0,10).
             Vector2 transformedPositionOffset = Vector2.Transform(positionOffset, Matrix.CreateRotationZ(angle));

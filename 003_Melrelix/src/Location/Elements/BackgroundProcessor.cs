@@ -2,6 +2,7 @@ using System;
 using ActionLib.Display;
 using ActionLib.Engine.Resources;
 using Melrelix.Abstracts;
+using AppContext = Melrelix.Abstracts.AppContext;
 using Microsoft.Xna.Framework;
 using Melrelix.Location.Abstracts;
 

@@ -1,5 +1,6 @@
 namespace Melrelix.Location.Tips {
 	using Melrelix.Abstracts;
+	using AppContext = Melrelix.Abstracts.AppContext;
 	using System.Collections.Generic;
 	using System.Linq;
 	using Melrelix.Data;

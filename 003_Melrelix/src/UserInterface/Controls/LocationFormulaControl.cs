@@ -1,5 +1,6 @@
 using System;
 using ActionLib.Display;
+using ActionLib.Display.Utils;
 using ActionLib.Engine.Particles;
 using Melrelix.Abstracts;
 using Melrelix.Bundles;

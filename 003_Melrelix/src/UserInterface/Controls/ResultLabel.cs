@@ -29,7 +29,9 @@ namespace Melrelix.UserInterface.Controls
 		public enum TapeType
 		{
 			BLUE,
-			PURPLE
+			PURPLE,
+			REGULAR = BLUE,
+			PLATINUM = PURPLE
 		}
 
 		#endregion

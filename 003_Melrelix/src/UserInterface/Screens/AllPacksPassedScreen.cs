@@ -155,10 +155,10 @@ namespace Melrelix.UserInterface.Screens
 			// Half the gap between the line 180 below centre and the button top; the text is
 			// placed mid-gap. For example, a button at centreY+370 gives an offset of 95 and a
 			// text centre 275 below centreY.
-			var textFieldYOffset = (( _nextButton.y - centerY - 180) * 0.5f);
+			var textFieldYOffset = (( _nextButton.y - center - 180) * 0.5f);
 			textField.parent = this;
 			textField.width = size.X-100;
-			textField.position = V((size.X - textField.width) * 0.5f, centerY + 180+textFieldYOffset);
+			textField.position = V((size.X - textField.width) * 0.5f, center + 180+textFieldYOffset);
 			textField.text = messages.allPacksPassedMsg;
 			textField.shadowColor = FontColor.BLUE_SHADOW;
 			textField.shadowOffset = V (3, 4);

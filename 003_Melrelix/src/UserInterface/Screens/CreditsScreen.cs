@@ -12,6 +12,7 @@ using Melrelix.UserInterface.Controls;
 using Melrelix.UserInterface.Controls.Scroll;
 using Microsoft.Xna.Framework;
 using ActionLib.Engine.Data;
+using AppContext = Melrelix.Abstracts.AppContext;
 
 namespace Melrelix.UserInterface.Screens
 {

@@ -7,6 +7,8 @@ using ActionLib.Engine.Renderers;
 using ActionLib.Engine.Resources;
 using FarseerPhysics.Factories;
 using Melrelix.Abstracts;
+using AppContext = Melrelix.Abstracts.AppContext;
+using Melrelix.Location.Data;
 using Melrelix.Bundles;
 using Melrelix.Physics;
 using Melrelix.Physics.Joints;

@@ -14,6 +14,7 @@ namespace Melrelix.Location.Elements.Char
 		/// <summary>
 		/// Второй тип (фиолетовый)
 		/// </summary>
-		PURPLE = 1
+		PURPLE = 1,
+		GIRL = PURPLE
 	}
 }

@@ -1,4 +1,5 @@
 using Melrelix.Abstracts;
+using AppContext = Melrelix.Abstracts.AppContext;
 using Melrelix.Location.Abstracts;
 using Melrelix.Location.Data;
 using System;

@@ -34,7 +34,7 @@ namespace Melrelix.Location.Elements.Flash
 			body.body.setFixtureData(PhysicsTag.FLASH);
 			body.layer = loc.backElementsLayer;
 			body.renderer = staticClip;
-			body.addComponent(new EntityMover(body, 1000, 5));
+			body.addComponent(new EntityMover(body, 1000, 5, 0));
 			body.addComponent(new ActorWallShadowController(LocBundle.flash_wall_shadow, 20, 10));
 			loc.world.addComponent(body);
 		}

@@ -3,6 +3,7 @@ using System;
 using System.Xml.Linq;
 using ActionLib.Engine.Resources;
 using Melrelix.Abstracts;
+using AppContext = Melrelix.Abstracts.AppContext;
 using Melrelix.Location.Controllers;
 using Melrelix.Location.Data;
 using Melrelix.Physics;

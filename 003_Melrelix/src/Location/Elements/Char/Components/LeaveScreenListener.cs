@@ -1,6 +1,7 @@
 using System;
 using ActionLib.Common.Utils;
 using Melrelix.Abstracts;
+using AppContext = Melrelix.Abstracts.AppContext;
 using Melrelix.Location.Abstracts;
 using Microsoft.Xna.Framework;
 

@@ -22,9 +22,9 @@ namespace Melrelix.Location.Elements.Char.Renderers
 			var color = new Color(255, 255, 255, 255);
 			// The shapes hold the controller's own lists. Those lists are cleared and refilled in
 			// place, never replaced, so the shapes follow every update. Alpha runs from 0 to 200.
-			_trajectoryShape = new TrajectoryPathShape(_controller.trajectoryPath, new Color(color.R, color.G, color.B, 0), new Color(color.R, color.G, color.B, 200), 10, 3, 3);
-			_reboundTrajectoryShape = new PathGradientLineShape(_controller.reboundTrajectoryPath, new Color(color.R, color.G, color.B, 0), new Color(color.R, color.G, color.B, 200), 10, 3, 3);
-			_shoulderShape = new CircleShape(10, new Color(color.R, color.G, color.B, 255), 2f, 10);
+			_trajectoryShape = new TrajectoryPathShape(_controller.trajectoryPath, new Color(color.R, color.G, color.B, (byte)0), new Color(color.R, color.G, color.B, (byte)200), 10, 3, 3);
+			_reboundTrajectoryShape = new PathGradientLineShape(_controller.reboundTrajectoryPath, new Color(color.R, color.G, color.B, (byte)0), new Color(color.R, color.G, color.B, (byte)200), 10, 3, 3);
+			_shoulderShape = new CircleShape(10, new Color(color.R, color.G, color.B, (byte)255), 2f, 10);
 		}
 
 		protected override void onInitialize ()

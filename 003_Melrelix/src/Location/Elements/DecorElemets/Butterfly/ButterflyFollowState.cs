@@ -1,6 +1,7 @@
 using System;
 using ActionLib.Common.Utils;
 using ActionLib.Display;
+using ActionLib.Display.Utils;
 using Melrelix.Location.Abstracts;
 using Microsoft.Xna.Framework;
 
@@ -70,7 +71,7 @@ namespace Melrelix.Location.Elements.DecorElemets.Butterfly
 		{
 			ButterflyEntity entity;
 			ListUtil.getRandomItem(LocController.loc.butterflies, (e)=> e != butterfly, out entity);
-			_targetButterfly = entity ?? LocController.loc.lamp;
+			_targetButterfly = (ActorEntity)entity ?? LocController.loc.lamp;
 		}
 
 
