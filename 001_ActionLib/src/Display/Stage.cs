@@ -207,8 +207,8 @@ namespace ActionLib.Display
             try
             {
                 tick++;
-                runEvents(_events);
                 input.update();
+                runEvents(_events);
                 TweenManager.instance.update(1000.0 / _frameRate);
                 if (enterFrameEvent != null)
                 {

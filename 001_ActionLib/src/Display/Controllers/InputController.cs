@@ -42,6 +42,14 @@ namespace ActionLib.Display.Controllers
             return _keyboard.IsKeyDown(key) || (key == Keys.Back && _keyboard.IsKeyDown(Keys.Escape));
         }
 
+        /// <summary>
+        /// Takes the keyboard state of one frame in place of the one read at its start.
+        /// </summary>
+        public void process(KeyboardState keyboard)
+        {
+            _keyboard = keyboard;
+        }
+
         internal void update()
         {
             _keyboard = Keyboard.GetState();

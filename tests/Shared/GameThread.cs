@@ -13,6 +13,16 @@ namespace Melrelix.Tests
     /// </summary>
     public static class GameThread
     {
+        /// <summary>
+        /// Runs the game on the game thread and calls the given action once it takes work. The
+        /// engine tests start a bare stage; the app tests set it to start the app (AppHost).
+        /// </summary>
+        public static Action<Action> run = ready =>
+        {
+            Stage.initialize(DisplayOrientation.Portrait);
+            Stage.run(ready);
+        };
+
         private static readonly TimeSpan TIMEOUT = TimeSpan.FromSeconds(60);
         private static readonly object _lock = new object();
         private static Thread _thread;
@@ -88,8 +98,7 @@ namespace Melrelix.Tests
                 {
                     try
                     {
-                        Stage.initialize(DisplayOrientation.Portrait);
-                        Stage.run(ready.Set);
+                        run(ready.Set);
                     }
                     catch (Exception exception)
                     {

@@ -1,0 +1,16 @@
+using System.Runtime.CompilerServices;
+using Melrelix.Data;
+
+namespace Melrelix.Tests
+{
+    internal static class Launch
+    {
+        [ModuleInitializer]
+        internal static void initialize()
+        {
+            ConfigActivity.buildConfig = BuildConfig.CFG_APP_STORE;
+            ConfigActivity.gameConfig = GameConfig.IOS_FREE;
+            AppHost.use(typeof(ConfigActivity));
+        }
+    }
+}
