@@ -16,5 +16,6 @@ namespace Melrelix.Location
     public static class LocBehaviour
     {
         public const LocationBehaviour GAME = LocationBehaviour.GAME_PLAY;
+        public const LocationBehaviour EDITOR = LocationBehaviour.GAME_PLAY;
     }
 }

@@ -144,8 +144,8 @@ namespace Melrelix.Location.Elements.Char.Actions
             // The level's spark count rises on every collection, whatever the behaviour mode.
             loc.flashCount += 1;
 
-            // Achievements are recorded only in game play.
-            if (loc.behaviour == LocBehaviour.GAME)
+            // Achievements are recorded only when the location behaviour is EDITOR.
+            if (loc.behaviour == LocBehaviour.EDITOR)
             {
                 app.data.achievements.collectFlash();
             }
@@ -239,7 +239,7 @@ namespace Melrelix.Location.Elements.Char.Actions
                     loc.lightingController.goal();
                 }
                 
-                if (loc.behaviour == LocBehaviour.GAME)
+                if (loc.behaviour == LocBehaviour.EDITOR)
                 {
                     app.data.achievements.gotLamp(loc);
                 }
@@ -256,7 +256,7 @@ namespace Melrelix.Location.Elements.Char.Actions
         {
             charEntity.charState.rendererController.play(CharAnims.char_an_fly_rebound);
             
-            if (loc.behaviour == LocBehaviour.GAME)
+            if (loc.behaviour == LocBehaviour.EDITOR)
             {
                 app.data.achievements.useSaucepan();
             }
@@ -306,7 +306,7 @@ namespace Melrelix.Location.Elements.Char.Actions
 
             SoundHelper.playShort(SoundRes.char_hits_char);
 
-            if (loc.behaviour == LocBehaviour.GAME)
+            if (loc.behaviour == LocBehaviour.EDITOR)
             {
                 if (charEntity.type == CharType.RED)
                 {
@@ -392,7 +392,7 @@ namespace Melrelix.Location.Elements.Char.Actions
                 addParticles(loc.world.fromBoxVector(charEntity.body.boxBody.Position), linearVelocity);
             }
 
-            if (loc.behaviour == LocBehaviour.GAME)
+            if (loc.behaviour == LocBehaviour.EDITOR)
             {
                 app.data.achievements.sticky();
             }
@@ -570,7 +570,7 @@ namespace Melrelix.Location.Elements.Char.Actions
 
                 loc.dispatchCharShootEvent(charEntity);
 
-                if (loc.behaviour == LocBehaviour.GAME)
+                if (loc.behaviour == LocBehaviour.EDITOR)
                 {
                     if (charEntity.type == CharType.RED)
                     {
