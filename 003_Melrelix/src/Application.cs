@@ -297,6 +297,7 @@ namespace Melrelix
 
             UI.initialize(Stage.root, AppContext.appSizeRect);
             UI.screenChangedEvent += onScreenChange;
+            debug.initialize();
 
             lMusic = new LMusic(music);
 

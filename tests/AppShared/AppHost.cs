@@ -1,13 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using ActionLib.Display;
+using ActionLib.Engine.Resources;
 using ActionLib.UserInterface;
 using ActionLib.UserInterface.Controls;
 using Android.App;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Input.Touch;
+using Melrelix.Location;
+using Melrelix.UserInterface.Buttons;
 using Melrelix.UserInterface.Screens;
 
 namespace Melrelix.Tests
@@ -91,18 +95,20 @@ namespace Melrelix.Tests
         /// </summary>
         public static T find<T>(Func<T, bool> match = null) where T : DisplayObject
         {
-            return GameThread.invoke(() =>
+            return GameThread.invoke(() => findOnStage(match));
+        }
+
+        private static T findOnStage<T>(Func<T, bool> match) where T : DisplayObject
+        {
+            T found = null;
+            visit(Stage.root, o =>
             {
-                T found = null;
-                visit(Stage.root, o =>
+                if (o is T t && (match == null || match(t)))
                 {
-                    if (o is T t && (match == null || match(t)))
-                    {
-                        found = t;
-                    }
-                });
-                return found;
+                    found = t;
+                }
             });
+            return found;
         }
 
         private static void visit(DisplayObject o, Action<DisplayObject> action)
@@ -120,16 +126,29 @@ namespace Melrelix.Tests
         }
 
         /// <summary>
-        /// A finger pressed on the middle of the button's hit area and lifted a frame later.
+        /// Waits until a visible object of that type that matches is on stage, and returns it.
+        /// </summary>
+        public static T waitFor<T>(Func<T, bool> match = null) where T : DisplayObject
+        {
+            T found = null;
+            waitUntil(() => (found = findOnStage(match)) != null);
+            return found;
+        }
+
+        /// <summary>
+        /// The enabled icon button with that icon, once it shows.
+        /// </summary>
+        public static MelrelixIconButton button(SpriteResource icon, Func<MelrelixIconButton, bool> match = null)
+        {
+            return waitFor<MelrelixIconButton>(b => b.icon.resource == icon && b.enabled && (match == null || match(b)));
+        }
+
+        /// <summary>
+        /// A finger pressed on the middle of the button's hit area and lifted the next frame.
         /// </summary>
         public static void tap(IButton button)
         {
-            Vector2 point = GameThread.invoke(() =>
-            {
-                Rectangle area = button.hitArea;
-                return ((DisplayObject)button).localToGlobal(new Vector2(area.Center.X, area.Center.Y));
-            });
-            tap(point);
+            tap(GameThread.invoke(() => ((DisplayObject)button).localToGlobal(button.hitArea.Center.ToVector2())));
         }
 
         /// <summary>
@@ -137,29 +156,76 @@ namespace Melrelix.Tests
         /// </summary>
         public static void tap(Vector2 point)
         {
-            touch(TouchLocationState.Pressed, point);
-            touch(TouchLocationState.Released, point);
+            feed(new[] { point, point });
         }
 
         /// <summary>
-        /// A finger pressed at from, moved to to over the given frames, then lifted.
+        /// A finger pressed at from, moved to to over the given frames, held there until the
+        /// frame count is reached, then lifted.
         /// </summary>
-        public static void drag(Vector2 from, Vector2 to, int frames = 10)
+        public static void drag(Vector2 from, Vector2 to, int moveFrames = 10, int frames = 12)
         {
-            touch(TouchLocationState.Pressed, from);
-            for (int i = 1; i <= frames; i++)
+            Vector2[] points = new Vector2[frames];
+            for (int i = 0; i < frames; i++)
             {
-                touch(TouchLocationState.Moved, Vector2.Lerp(from, to, i / (float)frames));
+                points[i] = Vector2.Lerp(from, to, Math.Min(1, i / (float)moveFrames));
             }
-            touch(TouchLocationState.Released, to);
+            feed(points);
         }
 
         /// <summary>
-        /// One frame of the touch screen with this finger.
+        /// The red character pulled by a finger by (dx, dy) location units and let go, as a
+        /// player flings it.
+        /// </summary>
+        public static void fling(float dx, float dy)
+        {
+            Vector2[] points = GameThread.invoke(() =>
+            {
+                GameLocation loc = GameLocation.instance;
+                Vector2 at = loc.charRed.position.vector;
+                return new[] { loc.content.localToGlobal(at), loc.content.localToGlobal(at + new Vector2(dx, dy)) };
+            });
+            drag(points[0], points[1], 5, 26);
+        }
+
+        /// <summary>
+        /// One frame of the touch screen with this finger, which stays down between a press and
+        /// its release.
         /// </summary>
         public static void touch(TouchLocationState state, Vector2 point)
         {
-            GameThread.invoke(() => Stage.input.process(new TouchCollection(new[] { new TouchLocation(TOUCH_ID, state, point) })));
+            feed(new[] { point }, state);
+        }
+
+        /// <summary>
+        /// One touch state a frame, on frames in a row as a touch screen gives them: pressed at
+        /// the first point, moved along the others, released at the last. The desktop mouse, which
+        /// the stage reads every frame as well, is kept under the finger.
+        /// </summary>
+        private static void feed(Vector2[] points, TouchLocationState? only = null)
+        {
+            int frames = points.Length;
+            ManualResetEventSlim done = new ManualResetEventSlim();
+            int frame = 0;
+            Action step = null;
+            step = () =>
+            {
+                Vector2 point = points[frame];
+                TouchLocationState state = only ?? (frame == 0 ? TouchLocationState.Pressed
+                    : frame == frames - 1 ? TouchLocationState.Released : TouchLocationState.Moved);
+                Mouse.SetPosition((int)point.X, (int)point.Y);
+                Stage.input.process(new TouchCollection(new[] { new TouchLocation(TOUCH_ID, state, point) }));
+                if (++frame < frames)
+                {
+                    Stage.addEvent(step);
+                }
+                else
+                {
+                    done.Set();
+                }
+            };
+            GameThread.invoke(() => Stage.addEvent(step));
+            GameThread.wait(done.WaitHandle);
         }
 
         /// <summary>

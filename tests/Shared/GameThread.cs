@@ -112,7 +112,7 @@ namespace Melrelix.Tests
             }
         }
 
-        private static void wait(WaitHandle handle)
+        public static void wait(WaitHandle handle)
         {
             Stopwatch watch = Stopwatch.StartNew();
             while (!handle.WaitOne(20))

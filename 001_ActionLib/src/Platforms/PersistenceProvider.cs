@@ -32,7 +32,8 @@ namespace ActionLib.Platforms
             {
                 if (_instance == null)
                 {
-                    string folder = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+                    // Not verified: a documents folder that does not exist yet is made by the first write.
+                    string folder = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.DoNotVerify);
                     _instance = new PersistenceProvider(Path.Combine(folder, FILE_NAME));
                 }
                 return _instance;

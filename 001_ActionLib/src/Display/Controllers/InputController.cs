@@ -143,7 +143,11 @@ namespace ActionLib.Display.Controllers
         {
             IButton button = Stage.pressedButton;
             Stage.pressedButton = null;
-            button.onButtonLeave();
+            // A button taken off the stage while pressed (its dialog closed) hears no more.
+            if (((DisplayObject)button).isOnStage)
+            {
+                button.onButtonLeave();
+            }
         }
     }
 }

@@ -147,9 +147,9 @@ namespace ActionLib.Services.AppPurchases
 
 		protected virtual void restoreCompletedTransactionsImpl ()
 		{
-			List<ProductInfo> productList = new List<ProductInfo> ();
+			List<TransactionData> restored = purchasedProducts.ConvertAll (info => new TransactionData (info.productId));
 
-			Stage.addEvent (() => purchaseHandler.handleProductInfo (productList));
+			Stage.addEvent (() => purchaseHandler.handleRestoreComplete (restored));
 		}
 
 

@@ -280,6 +280,7 @@ namespace Melrelix.UserInterface.Screens
 		{
 			if (this._effectsCompleted)
 			{
+				this.stopAllEffects();
 				if (AppScreen.appData.gotoPackComplete)
 				{
 					Navigation.gotoPackComplete(Navigation.Transitions.LOADING);

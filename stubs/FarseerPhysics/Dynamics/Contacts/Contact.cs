@@ -108,11 +108,12 @@ namespace FarseerPhysics.Dynamics.Contacts
         }
 
         /// <summary>
-        /// Whether the solver must keep the bodies apart.
+        /// Whether the solver must keep the bodies apart; not once a joint made in this step's
+        /// contact events keeps them from colliding.
         /// </summary>
         internal bool isSolid
         {
-            get { return IsTouching && _enabled && !FixtureA.IsSensor && !FixtureB.IsSensor; }
+            get { return IsTouching && _enabled && !FixtureA.IsSensor && !FixtureB.IsSensor && FixtureA.Body.collidesWithBody(FixtureB.Body); }
         }
 
         /// <summary>

@@ -149,11 +149,12 @@ namespace ActionLib.Services.AppPurchases.Android.PlayMarket
 			var reponseCodeFromIntent = data.GetReponseCodeFromIntent();
 			logger.infoFormat("reponseCodeFromIntent: {0}", reponseCodeFromIntent);
 
+			// The purchase list is read before disconnecting, since GetPurchases needs the live
+			// connection, and before the result is handled, so the purchase handler finds a new
+			// purchase in it.
+			updatePurchasedItems();
 			_service.BillingHandlerCover.HandleActivityResult(requestCode, resultCode, data);
 
-			// The purchase list is read before disconnecting, since GetPurchases needs the live
-			// connection.
-			updatePurchasedItems();
 			disconnect();
 		}
 
