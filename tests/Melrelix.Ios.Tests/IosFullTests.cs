@@ -1,8 +1,10 @@
 using ActionLib.Display;
 using ActionLib.Engine.Resources;
+using ActionLib.Services.GameCenter;
 using Melrelix.Bundles;
 using Melrelix.Data;
 using Melrelix.Location;
+using Melrelix.Services;
 using Melrelix.UserInterface.Buttons;
 using Melrelix.UserInterface.Controls;
 using Melrelix.UserInterface.Dialogs;
@@ -13,7 +15,8 @@ using Xunit;
 namespace Melrelix.Tests
 {
     /// <summary>
-    /// The full iOS edition: the first-tutorial offer (J19) and restoring purchases (J36).
+    /// The full iOS edition: Game Center (J13), the first-tutorial offer (J19) and restoring purchases
+    /// (J36).
     /// </summary>
     public class IosFullTests
     {
@@ -72,6 +75,41 @@ namespace Melrelix.Tests
                 notice = AppHost.find<TextField>(f => f.text == ParentalGate.message("inAppRestoreEmpty"));
             }
             Assert.False(GameThread.invoke(() => data.haveAllMovies));
+            Assert.False(AppHost.find<LoadingIconButton>(b => b.parent is RestorePurchasesPanel).isLoading);
+            Assert.False(AppHost.find<LoadingBuyButton>().isLoading);
+        }
+
+        [Fact]
+        public void J13_the_Game_Center_button_connects_on_the_first_tap_then_shows_the_achievements()
+        {
+            GameThread.invoke(() => Navigation.gotoMainMenu());
+            AppHost.screen<MainMenu>();
+            AppHost.tap(AppHost.button(CommonBundle.icon_options));
+            GameThread.waitFrames(30);
+            LoadingIconButton button = (LoadingIconButton)AppHost.button(CommonBundle.icon_award);
+
+            // The button as the connection comes, before the action's own handler runs.
+            (bool, bool) whileConnecting = default;
+            GameThread.invoke(() => GameCenterApi.connectEvent += () => whileConnecting = (button.enabled, button.isLoading));
+            AppHost.tap(button);
+            AppHost.waitUntil(() => GameCenterApi.isConnected);
+            Assert.Equal((false, true), whileConnecting);
+            Assert.Equal((true, false), GameThread.invoke(() => (button.enabled, button.isLoading)));
+            Assert.Equal(1, count("FlurryApi: event " + AnalyticsService.GAME_CENTER));
+            Assert.Equal(1, count("GameCenterApi: show achievements"));
+
+            AppHost.tap(button);
+            Assert.Equal(2, count("GameCenterApi: show achievements"));
+            Assert.Equal(1, count("GameCenterApi: connected"));
+
+            GameThread.invoke(() => data.achievements.touchFacebook());
+            Assert.Equal(1, count("game center: report achievement touchFacebook"));
+        }
+
+        private static int count(string line)
+        {
+            string log = GameThread.invoke(() => AppHost.app.getLog());
+            return log.Split(line).Length - 1;
         }
     }
 }

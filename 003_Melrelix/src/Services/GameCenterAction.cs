@@ -61,6 +61,7 @@ namespace Melrelix.Services
                 // Disabled while connecting so repeated taps cannot start more connections or add
                 // duplicate listeners.
                 _button.enabled = false;
+                _button.startLoading();
                 GameCenterApi.connect();
                 addConnectListeners();
             }

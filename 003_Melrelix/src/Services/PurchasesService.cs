@@ -74,6 +74,7 @@ namespace Melrelix.Services
                 setTransactionData(data);
                 app.analytics.logEvent("IAP_restored", data.productId);
             }
+            EventUtil.dispatch(dataReceivedEvent);
             
             // One save after the whole restore loop rather than one per product.
             app.saveNow();

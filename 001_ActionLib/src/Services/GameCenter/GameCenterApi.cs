@@ -1,11 +1,13 @@
 using System;
 using ActionLib.Common.Logging;
+using ActionLib.Common.Utils;
+using ActionLib.Display;
 
 namespace ActionLib.Services.GameCenter
 {
     /// <summary>
-    /// Game Center exists only on Apple devices: here it never connects, so connectEvent is never
-    /// raised.
+    /// Stand-in for Apple's Game Center, a host service these machines lack: connect() connects on
+    /// the next frame, and the achievements screen, the host's own, is logged as requested.
     /// </summary>
     public static class GameCenterApi
     {
@@ -13,14 +15,21 @@ namespace ActionLib.Services.GameCenter
 
         public static event Action connectEvent;
 
-        public static bool isConnected
-        {
-            get { return false; }
-        }
+        public static bool isConnected { get; private set; }
 
         public static void connect()
         {
-            _logger.warn("Game Center is not available on this platform");
+            Stage.addEvent(() =>
+            {
+                isConnected = true;
+                _logger.info("connected");
+                EventUtil.dispatch(connectEvent);
+            });
+        }
+
+        public static void showAchievements()
+        {
+            _logger.info("show achievements");
         }
     }
 }

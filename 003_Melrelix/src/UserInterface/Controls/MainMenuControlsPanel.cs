@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using ActionLib.Display;
 using ActionLib.Motion;
+using ActionLib.Services.GameCenter;
 using Melrelix.Abstracts;
 using Melrelix.Bundles;
 using Melrelix.Services;
@@ -54,6 +55,12 @@ namespace Melrelix.UserInterface.Controls
                 shop.clickAction = () => Navigation.gotoTutorialShop(Navigation.Transitions.QUICK, _screen);
                 buttons.Add(shop);
             }
+            if (gameConfig.gameCenterEnabled)
+            {
+                var gameCenter = new LoadingIconButton(CommonBundle.button_back, CommonBundle.icon_award);
+                new GameCenterAction(gameCenter, showAchievements);
+                buttons.Add(gameCenter);
+            }
 
             // The row takes the width right of the options button, one equal step per button.
             _rowHeight = optionsButton.height + 2 * MARGIN;
@@ -85,6 +92,12 @@ namespace Melrelix.UserInterface.Controls
             {
                 _row.tweenSelf(TWEEN_DURATION, DisplayObject.POSITION, V(0, _rowHeight)).onComplete(() => _row.visible = false);
             }
+        }
+
+        private void showAchievements()
+        {
+            app.analytics.logEvent(AnalyticsService.GAME_CENTER);
+            GameCenterApi.showAchievements();
         }
 
         private void onResetConfirmed()
