@@ -12,8 +12,10 @@ namespace Melrelix.Tests.Foundation
         {
             public static readonly FloatProperty<Target> VALUE = new FloatProperty<Target>(t => t.value, (t, v) => t.value = v);
             public static readonly FloatProperty<Target> OTHER = new FloatProperty<Target>(t => t.other, (t, v) => t.other = v);
+            public static readonly BooleanProperty<Target> FLAG = new BooleanProperty<Target>(t => t.flag, (t, v) => t.flag = v);
             public float value;
             public float other;
+            public bool flag;
         }
 
         [Fact]
@@ -41,6 +43,18 @@ namespace Melrelix.Tests.Foundation
             manager.update(50);
             Assert.Equal(new[] { "in", "out 100" }, log);
             Assert.False(TweenManager.hasAnyTweensOf(target));
+        }
+
+        [Fact]
+        public void booleanKeepsItsStartUntilTheTweenEnds()
+        {
+            var manager = new TweenManager();
+            var target = new Target { flag = true };
+            manager.tween(target, 100, Target.FLAG, false, Linear.easeNone);
+            manager.update(50);
+            Assert.True(target.flag);
+            manager.update(50);
+            Assert.False(target.flag);
         }
 
         [Fact]

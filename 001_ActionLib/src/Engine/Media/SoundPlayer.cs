@@ -119,6 +119,9 @@ namespace ActionLib.Engine.Media
 			collectStoppedSounds(_playingSounds);
 			collectStoppedSounds(_fadingSounds);
 			
+			// The next frame's elapsed time is measured from this point, so each frame's time
+			// is added only once.
+			_soundTimer.Restart();
 			refreshTimerSubscription();
 			
 			// Recorded only when nonzero, so idle frames do not pull down the average.
@@ -129,27 +132,21 @@ namespace ActionLib.Engine.Media
 		}
 		
 		/// <summary>
-		/// Subscribes or unsubscribes so the frame handler runs only while sounds exist. It
-		/// restarts the stopwatch after every check, so the timer measures time since the last
-		/// refresh.
+		/// Subscribes or unsubscribes so the frame handler runs only while sounds exist. The
+		/// stopwatch restarts when it is subscribed and on every frame, so the timer measures time
+		/// since the last frame.
 		/// </summary>
 		private void refreshTimerSubscription() {
 			var needsSoundTimer = _playingSounds.Count > 0 || _fadingSounds.Count > 0;
 			if (needsSoundTimer && !_isUpdateSubscribed) {
 				Stage.enterFrameEvent += _updateDelegate;
-				_soundTimer.Start();
+				_soundTimer.Restart();
 				_isUpdateSubscribed = true;
 			}
 			else if (!needsSoundTimer && _isUpdateSubscribed) {
 				Stage.enterFrameEvent -= _updateDelegate;
 				_soundTimer.Stop();
 				_isUpdateSubscribed = false;
-			}
-			
-			if (_isUpdateSubscribed) {
-				// The next frame's elapsed time is measured from this point, so each frame's time
-				// is added only once.
-				_soundTimer.Restart();
 			}
 		}
 		
@@ -159,7 +156,7 @@ namespace ActionLib.Engine.Media
 				var wrapper = iterator.Current;
 				
 				// Every sound in the list receives the same elapsed time since the previous
-				// refresh; at 60 fps that is about 16.7 ms.
+				// frame; at 60 fps that is about 16.7 ms.
 				var elapsedMilliseconds = _soundTimer.ElapsedTicks / (double)Stopwatch.Frequency * 1000;
 				wrapper.addPlayingTime(elapsedMilliseconds);
 				
@@ -196,7 +193,7 @@ namespace ActionLib.Engine.Media
 		/// <summary>
 		/// Walks from newest to oldest, counting non-looped live sounds. Any sound beyond
 		/// _maxSounds, or beyond the resource's limit, gets a 40 ms fade. The new sound is not yet
-		/// in the list, so the count excludes it.
+		/// in the list, so a place is kept for it under each limit.
 		/// </summary>
 		private void removeOldSound(SoundResource resource) {
 			var totalPlayingCount = 0;
@@ -212,7 +209,7 @@ namespace ActionLib.Engine.Media
 				if (sound.resource == resource) {
 					++playingSameSoundCount;
 				}
-				if (totalPlayingCount > _maxSounds || playingSameSoundCount > resource.maxInstances) {
+				if (totalPlayingCount >= _maxSounds || playingSameSoundCount >= resource.maxInstances) {
 					fadeOutAndStop(sound, 40);
 					debug("canceled", sound.resource);
 				}

@@ -31,7 +31,8 @@ namespace ActionLib.Motion.Properties
 
         public override bool interpolate(float[] start, float[] end, float t)
         {
-            return start[0] == 1;
+            // Keeps the start value until the tween ends, then takes the end value.
+            return readValue(t < 1 ? start : end);
         }
 
         #endregion

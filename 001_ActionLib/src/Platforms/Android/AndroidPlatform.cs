@@ -83,13 +83,13 @@ namespace ActionLib.Platforms.Android
         }
 
         /// <summary>
-        /// Only one alert is tracked; any alert still shown is hidden before the new one opens.
+        /// Only one alert is tracked; any alert still shown is dismissed before the new one opens.
         /// </summary>
         public override void showDebugAlert(string title, string message, bool okButton)
         {
             if (_currentAlert != null)
             {
-                _currentAlert.Hide();
+                _currentAlert.Dismiss();
                 _currentAlert = null;
             }
 

@@ -220,7 +220,7 @@ namespace ActionLib.Projects.Debug
                     dataStream.Write(data, 0, data.Length);
                 }
 
-                WebResponse tResponse = tRequest.GetResponse();
+                using WebResponse tResponse = tRequest.GetResponse();
 
                 // Success is read from a "Status" response header with the value "201", not from
                 // the HTTP status code.
