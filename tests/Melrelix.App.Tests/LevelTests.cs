@@ -11,6 +11,8 @@ using Melrelix.Bundles;
 using Melrelix.Data;
 using Melrelix.Data.Localization;
 using Melrelix.Location;
+using Melrelix.Location.Data;
+using Melrelix.Location.Elements.Char.Renderers;
 using Melrelix.UserInterface.Buttons;
 using Melrelix.UserInterface.Controls;
 using Melrelix.UserInterface.Dialogs;
@@ -109,6 +111,11 @@ namespace Melrelix.Tests
             play(1, 6);
             AppHost.fling(-20, 110);
             AppHost.waitUntil(() => loc.charRed.state == loc.charRed.stickedState);
+            // The sticky's particles start white and opaque and fade to half alpha.
+            Color[] particles = GameThread.invoke(() => Enumerable.Range(0, loc.wallShadowLayer.numChildren).Select(loc.wallShadowLayer.getChildAt)
+                .OfType<Sprite>().Where(s => s.resource == LocBundle.sticky_particle).Select(s => s.color).ToArray());
+            Assert.NotEmpty(particles);
+            Assert.All(particles, color => Assert.True(color.R == 255 && color.A >= 127, color.ToString()));
             Vector2 stuck = GameThread.invoke(() => loc.charRed.position.vector);
             GameThread.waitFrames(120);
             Assert.True(GameThread.invoke(() => loc.charRed.state == loc.charRed.stickedState && Vector2.Distance(stuck, loc.charRed.position.vector) < 1));
@@ -116,6 +123,9 @@ namespace Melrelix.Tests
             Assert.InRange(374 - stuck.X, 35f, 55f);
             AppHost.fling(30, 75);
             AppHost.waitUntil(() => loc.gameState == GameState.GOAL && loc.charRed.state == loc.charRed.goalState);
+            // The menu key pauses only a level in play.
+            AppHost.key(Keys.Help);
+            Assert.Equal(GameState.GOAL, GameThread.invoke(() => loc.gameState));
             AppHost.screen<LevelCompleteScreen>();
 
             JToken won = savedLevel(1, 6);
@@ -151,6 +161,27 @@ namespace Melrelix.Tests
         }
 
         [Fact]
+        public void J22_a_timed_animation_cut_short_by_another_play_or_a_stop_brings_back_no_animation_later()
+        {
+            play(1, 1);
+            CharRendererController renderer = GameThread.invoke(() => loc.charRed.charState.rendererController);
+            GameThread.invoke(() =>
+            {
+                renderer.playTime(CharAnims.char_an_electric, 170);
+                renderer.play(CharAnims.char_an_sad);
+            });
+            GameThread.waitFrames(20);
+            Assert.Same(CharAnims.char_an_sad, GameThread.invoke(() => renderer.currentAnim));
+            GameThread.invoke(() =>
+            {
+                renderer.playTime(CharAnims.char_an_electric, 170);
+                renderer.stop();
+            });
+            GameThread.waitFrames(20);
+            Assert.Same(CharAnims.char_an_electric, GameThread.invoke(() => renderer.currentAnim));
+        }
+
+        [Fact]
         public void J23_the_pause_button_and_the_Back_key_pause_and_resume_the_level()
         {
             play(1, 1);
@@ -174,6 +205,8 @@ namespace Melrelix.Tests
             int tries = GameThread.invoke(() => data.triesInLevel);
             AppHost.fling(-60, 90);
             AppHost.waitUntil(() => first.jumpsCount == 1);
+            // The level's hint hid when the player aimed, and the character may sleep again.
+            Assert.True(GameThread.invoke(() => first.charSleepEnabled));
             AppHost.tap(button(LocBundle.loc_icon_reset));
             GameLocation replay = waitForPlay(1, 1, first);
             Assert.Equal((0, tries + 1), GameThread.invoke(() => (replay.jumpsCount, data.triesInLevel)));

@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using ActionLib.Display;
 using ActionLib.Engine.Resources;
 using ActionLib.UserInterface;
 using Android.App;
 using Melrelix.Bundles;
 using Melrelix.Data;
+using Melrelix.Display;
 using Melrelix.Location;
 using Melrelix.Location.Actions;
 using Melrelix.UserInterface.Buttons;
@@ -56,9 +58,9 @@ namespace Melrelix.Tests
         /// <summary>
         /// Plays the level and wins it with the flash and jump counts a test needs: the location
         /// runs LevelCompleteAction as the character reaching the lamp does. Returns once the
-        /// results show.
+        /// results show, or, unless enabled, once their screen is there.
         /// </summary>
-        private static void win(int packNum, int levelNum, int flashes, int jumps, int framesPlayed = 0)
+        private static void win(int packNum, int levelNum, int flashes, int jumps, int framesPlayed = 0, bool enabled = true)
         {
             GameThread.invoke(() => Navigation.playLevel(packNum, levelNum, Navigation.Transitions.NONE));
             AppHost.screen<LocationScreen>();
@@ -70,7 +72,7 @@ namespace Melrelix.Tests
                 GameLocation.instance.jumpsCount = jumps;
                 LevelCompleteAction.execute();
             });
-            AppHost.waitUntil(() => UI.currentScreen is LevelCompleteScreen && UI.currentScreen.enabled);
+            AppHost.waitUntil(() => UI.currentScreen is LevelCompleteScreen && (UI.currentScreen.enabled || !enabled));
         }
 
         private static LevelData level(int packNum, int levelNum)
@@ -235,6 +237,46 @@ namespace Melrelix.Tests
             AppHost.screen<LocationScreen>();
             GameThread.waitFrames(160);
             Assert.Equal(4, GameThread.invoke(() => GameLocation.instance.levelNum));
+        }
+
+        [Fact]
+        public void J31_next_tapped_before_the_effects_start_shows_the_final_caption_and_wing_progress_once()
+        {
+            reset();
+            win(1, 3, 1, 1, enabled: false);
+            string good = GameThread.invoke(() => data.messages.good);
+            ResultLabel caption = AppHost.find<ResultLabel>();
+            Sprite progress = AppHost.find<Sprite>(s => s.resource == CommonBundle.wing_progress);
+            MelrelixIconButton next = AppHost.find<MelrelixIconButton>(b => b.icon.resource == CommonBundle.icon_next);
+            Vector2 at = GameThread.invoke(() => next.localToGlobal(next.hitArea.Center.ToVector2()));
+            // The screen takes taps 100 ms before its effects start.
+            AppHost.waitUntil(() => UI.currentScreen.enabled);
+            AppHost.tap(at);
+            GameThread.waitFrames(60);
+            Assert.Equal((good, 1f, 2), GameThread.invoke(() => (caption.text, caption.alpha, progress.currentFrame)));
+            AppHost.screen<LocationScreen>();
+        }
+
+        [Fact]
+        public void J31_the_results_lamp_sways_from_its_start_at_the_pace_of_its_period()
+        {
+            DisplayContainer lamp = null;
+            List<float> ys = new List<float>();
+            Action record = () => ys.Add(lamp.y);
+            GameThread.invoke(() =>
+            {
+                lamp = new DisplayContainer { parent = Stage.root, y = 100 };
+                new DisplayObjectMover(lamp, 1000, 5f, 0f);
+                Stage.enterFrameEvent += record;
+            });
+            GameThread.waitFrames(70);
+            GameThread.invoke(() =>
+            {
+                Stage.enterFrameEvent -= record;
+                lamp.parent = null;
+            });
+            // From the middle to the bottom anchor 5 below takes half the 1000 ms period.
+            Assert.InRange(ys.FindIndex(y => y <= 95.01f), 28, 32);
         }
 
         [Fact]

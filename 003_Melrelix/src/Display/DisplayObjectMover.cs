@@ -61,17 +61,16 @@ namespace Melrelix.Display
 				_startPositionK = RandomUtil.randomFloat(0, 1);
 
 			// startPositionK runs from 0 to 1. For example, 0.5 with distance 10 starts 5 units
-			// toward the up anchor.
+			// toward the up anchor. The first leg to the bottom anchor keeps the speed of the full
+			// legs, which cover 2 * distance in a period.
 			float currDistance = _distance * _startPositionK;
 			var startPosition = _startPosition + new Vector2(currDistance * (float)Math.Sin(_direction), currDistance * (float)Math.Cos(_direction));
 			_displayObject.position = new Vector2(startPosition.X, startPosition.Y);
 			TweenUtil.tweenSelf(_displayObject)
-				.duration((int)(_movePeriod * _startPositionK))
+				.duration((int)(_movePeriod * (1 + _startPositionK) / 2))
 				.easing(Easing.Linear.easeNone)
 				.add(DisplayObject.POSITION, _bottomAnchor)
 				.onComplete(moveBack);
-
-			moveForward();
 		}
 
 		private void moveForward()

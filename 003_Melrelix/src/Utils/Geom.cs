@@ -75,17 +75,18 @@ namespace Melrelix.Utils
 			
 			distance *= pover;
 			
+			// The angle is measured from +Y, so Sin gives X and Cos gives Y.
 			return new Vector2 (
-				(float)(distance * Math.Cos (angle)),
-				(float)(distance * Math.Sin (angle))
+				(float)(distance * Math.Sin (angle)),
+				(float)(distance * Math.Cos (angle))
 			);
 		}
 		
 		public static Vector2 getReboundImpulse (Vector2 point1, Vector2 point2, float power = 500) {
 			var angle = Geom.getAngle (point1, point2);
 			return new Vector2 (
-				(float)(power * Math.Cos (angle)),
-				(float)(power * Math.Sin (angle))
+				(float)(power * Math.Sin (angle)),
+				(float)(power * Math.Cos (angle))
 			);
 		}
 		
@@ -149,12 +150,11 @@ namespace Melrelix.Utils
 		}
 		
 		public static Vector2 rotateAroundPoint (Vector2 point1, Vector2 point2, float rotation) {
-			float distance = Vector2.Distance(point2, point1);
-			// The offset from point2 depends only on the distance and rotation; rotation 0 gives
-			// (d, d).
+			Vector2 offset = point1 - point2;
+			// Turns point1's offset from point2 by rotation; rotation 0 gives point1 back.
 			return new Vector2() {
-				X = (float)(distance * Math.Cos(rotation) - distance * Math.Sin(rotation)),
-				Y = (float)(distance * Math.Sin(rotation) + distance * Math.Cos(rotation))
+				X = (float)(offset.X * Math.Cos(rotation) - offset.Y * Math.Sin(rotation)),
+				Y = (float)(offset.X * Math.Sin(rotation) + offset.Y * Math.Cos(rotation))
 			} + point2;
 		}
 	}

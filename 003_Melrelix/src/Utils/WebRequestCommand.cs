@@ -93,14 +93,14 @@ namespace Melrelix.Utils
                 return;
             int num = (int) this.response.StatusCode;
             WebRequestCommand._logger.debugFormat("response: {0}", this._request.Resource);
-            // For a status outside 2xx, including 0, complete is called but neither successEvent
-            // nor errorEvent is dispatched.
+            // A status outside 2xx, including 0, completes the command with errorEvent.
             if (num < 200 || num > 299)
             {
                 WebRequestCommand._logger.errorFormat("{0}: {1}", num, this.response.StatusDescription);
                 // A 404 gets a fixed message; other codes use the response body.
                 this.handleError(this.response, num == 404 ? "resource not found" : this.response.Content);
                 this.complete();
+                EventUtil.dispatch<WebRequestCommand>(this.errorEvent, this);
             }
             else
             {

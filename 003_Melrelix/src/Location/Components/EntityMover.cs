@@ -44,21 +44,24 @@ namespace Melrelix.Location.Components
             _bottomAnchor = _startPosition - new Vector2((float)(_distance * Math.Sin(_direction)), (float)(_distance * Math.Cos(_direction)));
             if (_randomStart)
             {
-                // Starts at a random fraction of the way toward the up anchor. The first leg then
-                // lasts only that fraction of the period, so speed matches the normal legs.
+                // Starts at a random fraction of the way toward the up anchor. The first leg to the
+                // bottom anchor then lasts (1 + fraction) / 2 of the period, so speed matches the
+                // normal legs, which cover 2 * distance.
                 float dayPart = RandomUtil.randomFloat(0, 1);
                 float randomDistance = _distance * dayPart;
                 Vector2 randomPoint = _startPosition + new Vector2((float)(randomDistance * Math.Sin(_direction)), (float)(randomDistance * Math.Cos(_direction)));
                 _entity.position.x = randomPoint.X;
                 _entity.position.y = randomPoint.Y;
                 TweenUtil.tweenSelf(_entity.position)
-                    .duration((int)(_movePeriod * dayPart))
+                    .duration((int)(_movePeriod * (1 + dayPart) / 2))
                     .easing(ActionLib.Motion.Easing.Linear.easeNone)
                     .add(Position.VECTOR, _bottomAnchor)
                     .onComplete(moveBack);
             }
-            // When randomStart is set, this call replaces the shortened tween started just above.
-            moveForward();
+            else
+            {
+                moveForward();
+            }
         }
 
         private void moveForward()

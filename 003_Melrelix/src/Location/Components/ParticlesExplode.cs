@@ -117,8 +117,8 @@ namespace Melrelix.Location.Components
             particlesCount = 1;
             startScale = 1;
             endScale = 1;
-            startColor = new Color(1, 1, 1, 1);
-            endColor = new Color(1, 1, 1, 1);
+            startColor = new Color(1f, 1f, 1f, 1f);
+            endColor = new Color(1f, 1f, 1f, 1f);
 
             direction = 0;
             directionVariance = 0;

@@ -145,6 +145,12 @@ namespace Melrelix.Location.Components {
 				}
 			}
 
+			// A single point is both head and tail, which the loop above never reaches.
+			if (_head != -1 && _head == _tail)
+			{
+				_points[_head].addTime(_trailSpeed);
+			}
+
 			//last element turned out to be dead -> remove it
 			if (_head != -1 && !_points[_head].isAlive())
 			{

@@ -32,8 +32,7 @@ namespace Melrelix.Location.Tips {
 			loc.charShootEvent += onCharShoot;
 			loc.carTouchEvent += onCarTouch;
 			
-			// Character sleep stays off while the hint is up and is turned back on by the first
-			// shot.
+			// Character sleep stays off while the hint is up and is turned back on when it hides.
 			loc.charSleepEnabled = false;
 			isUpdatable = true;
 			
@@ -96,6 +95,7 @@ namespace Melrelix.Location.Tips {
 			TweenUtil.removeSelfTweens(_tipMovie);
 			TweenUtil.tweenSelf(_tipMovie, 400)
 				.add(DisplayObject.ALPHA, 0f);
+			loc.charSleepEnabled = true;
 			// The controller removes itself right away while the fade-out still runs on the clip.
 			removeSelf();
 		}

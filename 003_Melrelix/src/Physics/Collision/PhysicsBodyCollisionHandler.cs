@@ -78,14 +78,14 @@ namespace Melrelix.Physics.Collision {
 		}
 
 		/// <summary>
-		/// Walks joints depth-first and skips only the edge it arrived by; a cycle of joints would
-		/// revisit bodies and add them again.
+		/// Walks joints depth-first and skips the edge it arrived by and bodies already listed, so
+		/// a cycle of joints adds each body once.
 		/// </summary>
 		void fillBodyList(Joint joint, Body body) {
 			_bodies.Add(body);
 
 			for (var edge = body.JointList; edge != null; edge = edge.Next) {
-				if (joint != edge.Joint) {
+				if (joint != edge.Joint && !_bodies.Contains(getJointOther(edge.Joint, body))) {
 					fillBodyList(edge.Joint, getJointOther(edge.Joint, body));
 				}
 			}

@@ -14,15 +14,15 @@ namespace Melrelix.Physics.Joints {
 		}
 
 		/// <summary>
-		/// Frequency is passed through the same unit conversion as lengths.
+		/// Frequency is in hertz, which no length unit conversion touches.
 		/// </summary>
 		public float frequency {
 			get {
-				return world.fromBoxUnit(boxJoint.Frequency);
+				return boxJoint.Frequency;
 			}
 
 			set {
-				boxJoint.Frequency = world.toBoxUnit(value);
+				boxJoint.Frequency = value;
 			}
 		}
 

@@ -133,6 +133,11 @@ namespace Melrelix.UserInterface.Screens
 		/// </summary>
 		private void continueEffects()
 		{
+			// A tap on next before this runs has already shown the final results.
+			if (this._effectsCompleted)
+			{
+				return;
+			}
 			SoundHelper.playUi(SoundRes.level_win, false);
 			TweenUtil.tweenSelf(this, 5000).onComplete(delegate
 			{
@@ -361,8 +366,12 @@ namespace Melrelix.UserInterface.Screens
 				target.alpha = 0f;
 			}
 			TweenUtil.removeSelfTweens(this._caption);
+			this._caption.text = this.getCaptionMessage();
 			this._caption.scaleXY = 1f;
 			this._caption.alpha = 1f;
+			// The wing progress takes the steps that the removed tweens would have added.
+			this._leftWingProgress.currentFrame = this._levelData.flashesCollected + (this._levelData.totalJumps <= this._levelData.maxJumps ? 1 : 0);
+			this._rightWingProgress.currentFrame = this._leftWingProgress.currentFrame;
 			this.showCaption();
 			// Once skipped, the screen moves on by itself after 2.5 s, the same as pressing next.
 			TweenUtil.tweenSelf(this, 2500).onComplete(delegate
@@ -383,7 +392,7 @@ namespace Melrelix.UserInterface.Screens
 			this._shadowContainer = new DisplayContainer();
 			this._shadowContainer.parent = this;
 			// The caption tape is platinum for a super bonus run. The text set here is replaced in
-			// continueEffects before the caption becomes visible.
+			// continueEffects, or in showResultsNow, before the caption becomes visible.
 			this._caption = new ResultLabel((!this._levelData.superBonusCollected) ? ResultLabel.TapeType.REGULAR : ResultLabel.TapeType.PLATINUM);
 			this._caption.text = AppScreen.messages.greate;
 			this._caption.position = DisplayObject.V((double)(base.size.X * 0.5f), (double)(num - 340f));

@@ -235,7 +235,8 @@ namespace Melrelix.UserInterface.Screens
 
 		protected override void onMenuButton()
 		{
-			togglePause();
+			if (loc.gameState == GameState.PLAY || loc.gameState == GameState.PAUSED)
+				togglePause();
 		}
 
 		private void addListeners()

@@ -146,8 +146,9 @@ namespace Melrelix.UserInterface.Screens
 				PackData packData = PackList.getPackByNum(i);
 
 				// A wingsCost of 0 is skipped so free packs never play the unlock effect;
-				// comingSoon packs never unlock here.
-				if (packData.wingsCost <= totalWings && !packData.isUnlocked && !packData.comingSoon && packData.wingsCost != 0)
+				// comingSoon packs, and packs that are not available and so have no page, never
+				// unlock here.
+				if (packData.wingsCost <= totalWings && !packData.isUnlocked && !packData.comingSoon && packData.wingsCost != 0 && packData.available)
 				{
 					app.data.justUnlockedPack = packData;
 

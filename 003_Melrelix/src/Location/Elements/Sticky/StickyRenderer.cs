@@ -23,6 +23,8 @@ namespace Melrelix.Location.Elements.Sticky
 		private SpriteRenderer _additionalFrontRenderer;
 		
 		private Vector2 _anchorPoint;
+		private Vector2 _frontAnchor;
+		private Vector2 _backAnchor;
 		
 		private float _phase;
 		private float _amplitude;
@@ -51,10 +53,12 @@ namespace Melrelix.Location.Elements.Sticky
 			
 			_backRenderer = new SpriteRenderer(_backResource);
 			addRenderer(_backRenderer);
+			_backAnchor = _backRenderer.sprite.anchor;
 			_backRenderer.layer = loc.backElementsLayer;
 			
 			_frontRenderer = new SpriteRenderer(_frontResource);
 			addRenderer(_frontRenderer);
+			_frontAnchor = _frontRenderer.sprite.anchor;
 			_frontRenderer.layer = loc.stickyFrontLayer;
 			
 			createReflector();
@@ -98,10 +102,10 @@ namespace Melrelix.Location.Elements.Sticky
 				_backRenderer.scaleXY = 1f + _amplitude * (float) Math.Sin(_phase);
 			}
 
-			// Shifts the anchor by half the size change, so a 100 px sprite at scale 1.1 moves its
-			// anchor by 5 px.
-			_frontRenderer.sprite.anchor = _anchorPoint + 0.5f * _frontRenderer.sprite.internalBounds.sizeVector() * (_frontRenderer.scaleXY - 1f);
-			_backRenderer.sprite.anchor = _anchorPoint + 0.5f * _backRenderer.sprite.internalBounds.sizeVector() * (_backRenderer.scaleXY - 1f);
+			// Shifts each sprite's own anchor by half the size change, so a 100 px sprite at scale
+			// 1.1 moves its anchor by 5 px.
+			_frontRenderer.sprite.anchor = _frontAnchor + 0.5f * _frontRenderer.sprite.internalBounds.sizeVector() * (_frontRenderer.scaleXY - 1f);
+			_backRenderer.sprite.anchor = _backAnchor + 0.5f * _backRenderer.sprite.internalBounds.sizeVector() * (_backRenderer.scaleXY - 1f);
 
 			// Once amplitude reaches zero the scale is reset and updates stop until the next bump.
 			if(_amplitude >= 0f)

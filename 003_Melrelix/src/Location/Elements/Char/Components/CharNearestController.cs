@@ -39,9 +39,8 @@ namespace Melrelix.Location.Elements.Char.Components
 			    _otherChar.state is CharStayState)
 			{
 				var angle = (Math.PI * 1.5) - Utils.Geom.getAngle (_otherChar.position.vector, charEntity.position.vector);
-				// Both components use Math.Cos, so the push is always along a diagonal, at a speed
-				// of 50 times the cosine per axis.
-				var res = new Vector2 ((Single) (Math.Cos (angle)), (Single) (Math.Cos (angle)))
+				// The push points straight away from the other character, at a speed of 50.
+				var res = new Vector2 ((Single) (Math.Cos (angle)), (Single) (Math.Sin (angle)))
 				          * 50f;
 
 				charEntity.body.linearVelocity = res;

@@ -88,7 +88,8 @@ namespace Melrelix.Location.Elements.Char.Renderers
 			checkAnimSound(anim);
 
 			_playCompleteAction = null;
-			// A plain play drops any pending callback from an earlier call.
+			// A plain play drops any pending callback or timed end from an earlier call.
+			_delay = null;
 			_resumeMainAnimation = true;
 			AnimationUtil.play(charEntity.renderer);
 		}
@@ -98,6 +99,7 @@ namespace Melrelix.Location.Elements.Char.Renderers
 			AnimationUtil.stop(charEntity.renderer);
 
 			_playCompleteAction = null;
+			_delay = null;
 			_resumeMainAnimation = true;
 
 			if(_currentAnimSound != null)
@@ -114,6 +116,7 @@ namespace Melrelix.Location.Elements.Char.Renderers
 			checkAnimSound(anim);
 
 			_playCompleteAction = playCompleteAction;
+			_delay = null;
 
 			_resumeMainAnimation = true;
 			AnimationUtil.playToEnd(charEntity.renderer);
@@ -126,6 +129,7 @@ namespace Melrelix.Location.Elements.Char.Renderers
 			checkAnimSound(anim);
 
 			_playCompleteAction = playCompleteAction;
+			_delay = null;
 
 			// The last frame stays on screen; the main animation is not resumed.
 			_resumeMainAnimation = false;

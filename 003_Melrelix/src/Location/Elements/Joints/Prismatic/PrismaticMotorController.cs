@@ -27,12 +27,12 @@ namespace Melrelix.Location.Elements.Joints.Prismatic
 
 		protected override void onUpdate()
 		{
-			// Both values are truncated toward zero before comparing. For example, a limit of -120
-			// matches a translation of -120.7.
-			if ((int)_joint.lowerLimit == (int)_joint.jointTranslation)
+			// A limit counts as reached within one unit, since the solver may hold the slider just
+			// inside it. For example, an upper limit of 120 matches a translation of 119.4.
+			if (_joint.jointTranslation <= _joint.lowerLimit + 1)
 				_joint.motorSpeed = _speed;
 			
-			if ((int)_joint.upperLimit == (int)_joint.jointTranslation)
+			if (_joint.jointTranslation >= _joint.upperLimit - 1)
 				_joint.motorSpeed = -_speed;
 		}
 	}

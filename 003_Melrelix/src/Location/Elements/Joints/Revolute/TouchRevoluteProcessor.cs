@@ -41,7 +41,9 @@ namespace Melrelix.Location.Elements.Joints.Revolute
 		{
 			// Touch shapes always use the wood material, whatever the body's own material is.
 			var body = createTouchBody(bodyData, AppContext.appData.config.materials["wood"]);
-			entity.addComponent(new TouchRotateController(body, joint, joint.worldAnchorA, (SpriteRenderer)entity.renderer));
+			// A body whose physics config has no touchBody element gets no touch control.
+			if (body != null)
+				entity.addComponent(new TouchRotateController(body, joint, joint.worldAnchorA, (SpriteRenderer)entity.renderer));
 		}
 
 		protected override PhysicsBody createTouchBody(ElementType data, Material material)
