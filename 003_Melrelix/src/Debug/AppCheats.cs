@@ -142,9 +142,7 @@ namespace Melrelix.Debug
             addButton("=> pack complete ", ()=>{Navigation.gotoPackComplete();}, Keys.P);
             if(app.gameConfig.tutorialShopEnabled)
                 addButton("=> tutorial shop ", ()=>{Navigation.gotoTutorialShop();});
-            // Shares Keys.L with the level map debug button above, so one key is bound to two
-            // actions.
-            addButton("=> select pack", ()=>{Navigation.gotoPackMap();}, Keys.L);
+            addButton("=> select pack", ()=>{Navigation.gotoPackMap();}, Keys.S);
 
             if(app.gameConfig.gameCenterEnabled)
                 addButton("=> complete random achievement", ()=>{app.data.achievements.completeRandomAchievement();});

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.ExceptionServices;
 
 using Melrelix;
 using Microsoft.Xna.Framework;
@@ -70,7 +71,8 @@ namespace Melrelix.Services
             }
             else
             {
-                throw exception;
+                // Keeps the original stack trace.
+                ExceptionDispatchInfo.Capture(exception).Throw();
             }
         }
 

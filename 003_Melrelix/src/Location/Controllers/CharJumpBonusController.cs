@@ -37,6 +37,14 @@ namespace Melrelix.Location.Controllers
             // The panel total is refreshed even after failure so it keeps counting.
             _jumpInfoPanel.totalJumps = loc.jumpsCount;
 
+            // Checked before the fail state, so the level restarts past this count either way.
+            if (loc.jumpsCount > MAX_JUMPS_TO_RESTART)
+            {
+                //we need a restart!
+                Navigation.replayLevel(Navigation.Transitions.NONE);
+                return;
+            }
+
             if (_failState)
                 return;
 
@@ -62,14 +70,6 @@ namespace Melrelix.Location.Controllers
                 {
                     addCharHandler(loc.charPurple);
                 }
-            }
-
-            // This check is reached only while not in fail state, since failure returns early
-            // above.
-            if (loc.jumpsCount > MAX_JUMPS_TO_RESTART)
-            {
-                //we need a restart!
-                Navigation.replayLevel(Navigation.Transitions.NONE);
             }
 
         }

@@ -85,8 +85,8 @@ namespace Melrelix.Location.Controllers
             {
                 float volume = getVolumeForVelocity(velocity);
 
-                Fixture ownerFixture = ContactUtil.findContactFixture(physicsEntity, contact);
-                Fixture contactFixture = ContactUtil.findOwnerContactFixture(physicsEntity, contact);
+                Fixture ownerFixture = ContactUtil.findOwnerContactFixture(physicsEntity, contact);
+                Fixture contactFixture = ContactUtil.findContactFixture(physicsEntity, contact);
 
                 // Each fixture's UserData must be a FixtureData, or the cast throws.
                 var surfaceType1 = ((FixtureData)ownerFixture.UserData).surfaceType;

@@ -16,7 +16,7 @@ namespace Melrelix.Physics.Joints{
 		readonly PhysicsJoint _joint;
 
 		/// <summary>
-		/// Never set in the shown code, so it always stays false.
+		/// Set once the joint breaks.
 		/// </summary>
 		public bool isOverThreshold { get; private set; }
 
@@ -37,6 +37,7 @@ namespace Melrelix.Physics.Joints{
 		}
 
 		void onJointBroke(Joint joint, float f) {
+			isOverThreshold = true;
 			EventUtil.dispatch(overThresholdEvent);
 		}
 	}

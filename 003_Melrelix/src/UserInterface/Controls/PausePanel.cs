@@ -63,14 +63,14 @@ namespace Melrelix.UserInterface.Controls
 				parent = _backContainer
 			};
 
-			// The bottom strip is shifted right by the top strip's height plus width so the two
-			// rotated strips sit side by side.
+			// The bottom strip is shifted right by the top strip's height, which the quarter turn
+			// lays across, so the two rotated strips sit side by side.
 			var backBottom = new Sprite (CommonBundle.buttons_panel_back_bottom)
 			{
 				rotation = -(float)System.Math.PI / 2,
 				width = _screenSize.Y,
 				y = _screenSize.Y,
-				x = CommonBundle.buttons_panel_back_top.height + CommonBundle.buttons_panel_back_top.width,
+				x = CommonBundle.buttons_panel_back_top.height,
 				parent = _backContainer
 			};
 

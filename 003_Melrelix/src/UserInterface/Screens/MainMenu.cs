@@ -199,7 +199,7 @@ namespace Melrelix.UserInterface.Screens
 			 
 
 			ParticlesEmitter spark = ParticlesEmitter.create(CommonParticles.main_name_appear);
-			spark.position = name.position + new Microsoft.Xna.Framework.Vector2(name.width * scale - 100, name.height * scale) * 0.5f;
+			spark.position = name.position + new Microsoft.Xna.Framework.Vector2(name.width - 100, name.height) * 0.5f;
 			spark.parent = this;
 
 			ParticlesEmitter sparkLamp = ParticlesEmitter.create(CommonParticles.main_lamp_appear);

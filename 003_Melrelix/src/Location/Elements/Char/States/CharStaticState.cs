@@ -117,7 +117,7 @@ namespace Melrelix.Location.Elements.Char.States
 			// current process.
 			if (idleController.currentProcess == idleController.charImpatient || idleController.currentProcess == idleController.charScratching)
 			{
-				idleController.charImpatient.customFinalProcess = followButterfly;
+				idleController.currentProcess.customFinalProcess = followButterfly;
 			}
 			else if (idleController.currentProcess == idleController.followButterfly)
 			{

@@ -45,6 +45,13 @@ namespace Melrelix.Location.Elements.DecorElemets.Butterfly
 		}
 
 
+		override protected void onDispose()
+		{
+			base.onDispose();
+			_char.statePostChangeEvent -= onCharStateChange;
+		}
+
+
 		void onCharStateChange(ActorState obj)
 		{
 			if(_char.state is CharStayState || _char.state is CharSleepState || _char.state is CharWakeUpState) return;

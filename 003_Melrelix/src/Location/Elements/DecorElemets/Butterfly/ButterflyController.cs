@@ -99,8 +99,8 @@ namespace Melrelix.Location.Elements.DecorElemets.Butterfly
 			var distance = Math.Atan2(diffVector.Y, diffVector.X);
 			double delta = MathUtil.angleDiff(butterfly.direction, distance);
 			// Small differences close at 80 percent per frame; otherwise the turn is 12 percent of
-			// delta but no more than pi/50.
-			double step = ((Math.Abs(delta) < ROTATION_STEP)) ? delta * 0.8 : Math.Min(0.12 * delta, ROTATION_STEP)  ;
+			// delta but no more than pi/50 either way.
+			double step = ((Math.Abs(delta) < ROTATION_STEP)) ? delta * 0.8 : Math.Clamp(0.12 * delta, -ROTATION_STEP, ROTATION_STEP)  ;
 
 			// Turning scales with speed, so at 2 of 4 the step is halved.
 			butterfly.direction += step * (butterfly.speed / MAX_SPEED);

@@ -195,9 +195,7 @@ namespace Melrelix.Location.Elements.Char.States.Idle
                 Vector2 leftPosition = Melrelix.Location.Abstracts.LocController.V(radius*Math.Sin(angle), radius*Math.Cos(angle));
                 _leftPupil.position = _leftStartOffset + leftPosition; 
                 
-                // Uses rightStartPosition, not _rightStartOffset, as the origin of the direction,
-                // while the result is added to _rightStartOffset.
-                temp_vector = target - rightStartPosition;
+                temp_vector = target - _rightStartOffset;
                 d = temp_vector.Length();
 
                 float rightRadius = d < _rightRadius ? d : _rightRadius;
@@ -284,7 +282,7 @@ namespace Melrelix.Location.Elements.Char.States.Idle
             Vector2 leftPosition = Melrelix.Location.Abstracts.LocController.V(radius * Math.Sin(angle), radius * Math.Cos(angle));
             TweenUtil.tweenSelf(this, LOOK_AT_USER_TWEEN_DURATION).add(LEFT_EYE_POSITION, _leftStartOffset + leftPosition);
 
-            temp_vector = (tempTargetPosition - charPosition) - rightStartPosition;
+            temp_vector = (tempTargetPosition - charPosition) - _rightStartOffset;
             d = temp_vector.Length();
             float rightRadius = d < _rightRadius ? d : _rightRadius;
             angle = Math.Atan2(temp_vector.X, temp_vector.Y);
