@@ -59,7 +59,6 @@ namespace Melrelix.Location.Tips {
 		}
 		
 		private void onCharShoot(CharEntity charEntity) {
-			loc.charSleepEnabled = true;
 			hideTip();
 		}
 		
