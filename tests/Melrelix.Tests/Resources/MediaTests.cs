@@ -36,13 +36,15 @@ namespace Melrelix.Tests.Resources
                 musicPlayer.muted = true;
                 musicPlayer.play(music);
                 Assert.Equal(MediaState.Playing, MediaPlayer.State);
+                // Stopped long before the one-second song ends: MonoGame's stream thread locks
+                // against a stop made while it starts the song over.
+                MediaPlayer.Stop();
             });
             GameThread.waitFrames(70);
             GameThread.invoke(() =>
             {
                 Assert.True(MediaPlayer.IsMuted);
                 Assert.Equal(1f, MediaPlayer.Volume, 3);
-                MediaPlayer.Stop();
             });
         }
     }
