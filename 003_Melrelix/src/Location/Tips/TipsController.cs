@@ -59,6 +59,7 @@ namespace Melrelix.Location.Tips {
 		}
 		
 		private void onCharShoot(CharEntity charEntity) {
+			loc.charSleepEnabled = true;
 			hideTip();
 		}
 		
